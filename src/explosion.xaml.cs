@@ -62,9 +62,9 @@ namespace SpaceShoot
 
         void dt_Tick(object sender, EventArgs e)
         {
-            // With 15 images, indices 0 to 13 are shown; on the tick where the index reaches 14,
+            // With 15 images, indices 0 to 14 are shown, one a tick; on the tick after the last,
             // the explosion finishes.
-            if (count < imgs.Length-1)
+            if (count < imgs.Length)
                 expl.Source = imgs[count];
             else
             {
