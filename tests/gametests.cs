@@ -105,9 +105,10 @@ namespace SpaceShoot.Tests
             for (int i = 1; i <= 7; i++)
                 Assert.Equal("E" + i + " : 5", Text("e" + i + "msg"));
             Assert.Equal(Visibility.Collapsed, Find<UIElement>("popup").Visibility);
-            double[] before = Enumerable.Range(0, 7).SelectMany(i => new[] { Left("e" + i), Top("e" + i) }).ToArray();
+            Func<double[]> positions = () => Enumerable.Range(0, 7).SelectMany(i => new[] { Left("e" + i), Top("e" + i) }).ToArray();
+            double[] before = positions();
             plugin.Run(10);
-            double[] after = Enumerable.Range(0, 7).SelectMany(i => new[] { Left("e" + i), Top("e" + i) }).ToArray();
+            double[] after = positions();
             Assert.All(Enumerable.Range(0, 14), i => Assert.NotEqual(before[i], after[i]));
         }
 

@@ -69,6 +69,7 @@ namespace System.Windows
             {
                 string member = a.Name.LocalName;
                 int dot = member.IndexOf('.');
+                EventInfo e = type.GetEvent(member);
                 if (a.IsNamespaceDeclaration)
                     continue;
                 if (a.Name.Namespace == x)
@@ -86,9 +87,8 @@ namespace System.Windows
                     MethodInfo set = types[member.Substring(0, dot)].GetMethod("Set" + member.Substring(dot + 1));
                     set.Invoke(null, new[] { target, Convert(a.Value, set.GetParameters()[1].ParameterType) });
                 }
-                else if (type.GetEvent(member) != null)
+                else if (e != null)
                 {
-                    EventInfo e = type.GetEvent(member);
                     MethodInfo handler = component.GetType().GetMethod(a.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     e.AddEventHandler(target, Delegate.CreateDelegate(e.EventHandlerType, component, handler));
                 }
