@@ -67,11 +67,11 @@ namespace System.Windows
                 storyboard.names = names;
             foreach (XAttribute a in element.Attributes())
             {
+                if (a.IsNamespaceDeclaration)
+                    continue;
                 string member = a.Name.LocalName;
                 int dot = member.IndexOf('.');
                 EventInfo e = type.GetEvent(member);
-                if (a.IsNamespaceDeclaration)
-                    continue;
                 if (a.Name.Namespace == x)
                 {
                     if (member == "Name")
