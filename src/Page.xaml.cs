@@ -267,8 +267,9 @@ namespace SpaceShoot
                 
                 // An enemy bullet counts as reaching the craft only while its top plus 10 is at or
                 // below the craft's top plus 40 and still above 385. Once a bullet passes 385 it
-                // can no longer hit, even though its animation runs on to 450.
-                if (enemyt >= bullett && enemyt < 385)
+                // can no longer hit, even though its animation runs on to 450. A removed craft is
+                // not hit.
+                if (enemyt >= bullett && enemyt < 385 && LayoutRoot.Children.Contains(craft))
                 {
                     
                     // The horizontal window is 40 wide around the craft's left edge. With the
@@ -369,8 +370,8 @@ namespace SpaceShoot
 
                 // An enemy is hit when the bullet's top lies between 10 above and 40 below the
                 // enemy's top, and the bullet's left minus 7 lies within 35 to the right of the
-                // enemy's left.
-                if (bullett <= enemyt + 40 && bullett >= enemyt - 10)
+                // enemy's left. A removed enemy is not hit.
+                if (bullett <= enemyt + 40 && bullett >= enemyt - 10 && LayoutRoot.Children.Contains(e))
                 {
 
                     if (bulletleft - 7 >= enemyl && bulletleft - 7 <= enemyl + 35)
@@ -561,7 +562,7 @@ namespace SpaceShoot
             // Only one player bullet can be in flight at a time. A key release while the fire
             // storyboard is active is ignored.
             if (!fire.GetCurrentState().Equals(ClockState.Active))
-                if (C_S >= 0)
+                if (C_S > 0)
                 {
                     
                     Canvas.SetTop(bul, top + 27);

@@ -87,15 +87,41 @@ namespace SpaceShoot.Tests
                 && Canvas.GetLeft(b) - 27 >= x - 10 && Canvas.GetLeft(b) - 27 <= x + 30);
         }
 
-        // Steers under the lowest enemy bullet still able to hit, until the shield label reads shield.
-        void ChaseUntil(string shield)
+        // Steers under the lowest enemy bullet still able to hit, for frames or until the shield label reads shield.
+        void Chase(string shield, int frames)
         {
-            for (int i = 0; i < 5000 && Text("craftshield") != shield; i++)
+            for (int i = 0; i < frames && Text("craftshield") != shield; i++)
             {
                 chased = Bullets().Where(b => Canvas.GetTop(b) < 375).OrderByDescending(Canvas.GetTop).FirstOrDefault() ?? chased;
                 Toward(chased == null ? Left("craft") : Canvas.GetLeft(chased) - 37);
             }
+        }
+
+        void ChaseUntil(string shield)
+        {
+            Chase(shield, 5000);
             Assert.Equal(shield, Text("craftshield"));
+        }
+
+        // Aims at enemy k and fires, dodging enemy bullets, until its label reads 0.
+        void ShootDown(int k)
+        {
+            string label = "e" + (k + 1) + "msg";
+            for (int i = 0; i < 3000 && Text(label) != "E" + (k + 1) + " : 0"; i++)
+            {
+                double at = Left("craft"), aim = Left("e" + k) - 13;
+                if (Threat(at))
+                    Frame(Key.Right);
+                else if (Math.Abs(at - aim) > 2 && Threat(at + Math.Sign(aim - at) * 4))
+                    Frame(null);
+                else if (Math.Abs(at - aim) > 2)
+                    Toward(aim);
+                else
+                {
+                    plugin.KeyUp(Key.Space);
+                    plugin.Run(1);
+                }
+            }
         }
 
         [Fact]
@@ -144,6 +170,11 @@ namespace SpaceShoot.Tests
             Assert.True(Top("bul") < top);
             plugin.Run(60);
             Assert.Equal("E4 : 4", Text("e4msg"));
+            ShootDown(3);
+            Aim(3);
+            plugin.KeyUp(Key.Space);
+            plugin.Run(60);
+            Assert.Equal("E4 : 0", Text("e4msg"));
         }
 
         [Fact]
@@ -170,6 +201,8 @@ namespace SpaceShoot.Tests
             string time = Text("lbltime");
             plugin.Run(60);
             Assert.Equal(time, Text("lbltime"));
+            Chase("Shield : -1", 600);
+            Assert.Equal("Shield : 0", Text("craftshield"));
         }
 
         [Fact]
@@ -177,23 +210,8 @@ namespace SpaceShoot.Tests
         {
             for (int k = 0; k < 7; k++)
             {
-                string label = "e" + (k + 1) + "msg";
-                for (int i = 0; i < 3000 && Text(label) != "E" + (k + 1) + " : 0"; i++)
-                {
-                    double at = Left("craft"), aim = Left("e" + k) - 13;
-                    if (Threat(at))
-                        Frame(Key.Right);
-                    else if (Math.Abs(at - aim) > 2 && Threat(at + Math.Sign(aim - at) * 4))
-                        Frame(null);
-                    else if (Math.Abs(at - aim) > 2)
-                        Toward(aim);
-                    else
-                    {
-                        plugin.KeyUp(Key.Space);
-                        plugin.Run(1);
-                    }
-                }
-                Assert.True(Red(label));
+                ShootDown(k);
+                Assert.True(Red("e" + (k + 1) + "msg"));
                 Assert.False(OnField("e" + k));
             }
             Assert.Equal(Visibility.Visible, Find<UIElement>("popup").Visibility);
