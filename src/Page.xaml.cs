@@ -105,16 +105,12 @@ namespace SpaceShoot
 
         private void dt_Tick(object sender, EventArgs e)
         {
-                int min = 1;
-                
-                DispatcherTimer dt = (DispatcherTimer)sender;
-
                 // A new Random is seeded from the current millisecond on every tick.
                 Random rand = new Random(DateTime.Now.Millisecond);
                 
                 // The upper bound of Next is exclusive, so turn is 1 to 6. Only e0 to e5 are
                 // picked, matching the six enemy bullets eb1 to eb6.
-                int turn = rand.Next(min, 7);
+                int turn = rand.Next(1, 7);
 
                 
                 if(turn == 1)
@@ -182,10 +178,6 @@ namespace SpaceShoot
             SetCraftPosition();
 
             CheckWinOrLose();
-            
-            double left = Canvas.GetLeft(e1);
-                double t = Canvas.GetTop(e1);
-            
         }
 
         private void CheckWinOrLose()
