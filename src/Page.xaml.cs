@@ -238,18 +238,18 @@ namespace SpaceShoot
 
         private void EnemyHitTest()
         {
-            double enemyt, enemyl, bullett, craftl;
+            double bullett, bulletl, craftt, craftl;
 
             foreach (enemybullet bull in activenemybullet)
             {
-                enemyt = Canvas.GetTop(bull) + 10;
+                bullett = Canvas.GetTop(bull) + 10;
 
 
                 // The 27 offset shifts the bullet's left edge into the craft's frame before the
                 // window test below.
-                enemyl = (Canvas.GetLeft(bull)) - 27;
+                bulletl = (Canvas.GetLeft(bull)) - 27;
                 
-                bullett = (Canvas.GetTop(craft)) + 40;
+                craftt = (Canvas.GetTop(craft)) + 40;
                 craftl = Canvas.GetLeft(craft);
 
  
@@ -261,13 +261,13 @@ namespace SpaceShoot
                 // below the craft's top plus 40 and still above 385. Once a bullet passes 385 it
                 // can no longer hit, even though its animation runs on to 450. A removed craft is
                 // not hit.
-                if (enemyt >= bullett && enemyt < 385 && LayoutRoot.Children.Contains(craft))
+                if (bullett >= craftt && bullett < 385 && LayoutRoot.Children.Contains(craft))
                 {
                     
                     // The horizontal window is 40 wide around the craft's left edge. With the
                     // craft at left 100, a bullet whose left minus 27 falls between 90 and 130 is
                     // a hit.
-                    if (enemyl >= craftl - 10 && enemyl <= craftl + 30)
+                    if (bulletl >= craftl - 10 && bulletl <= craftl + 30)
                     {
                         
                         switch (bull.Name)
@@ -320,8 +320,8 @@ namespace SpaceShoot
                         removeexplosion();
                         
                         LayoutRoot.Children.Add(ell);
-                        Canvas.SetTop(ell, enemyt - 40);
-                        Canvas.SetLeft(ell, enemyl - 35);
+                        Canvas.SetTop(ell, bullett - 40);
+                        Canvas.SetLeft(ell, bulletl - 35);
                         // Each enemy bullet that connects takes one point of shield. The shield
                         // starts at 5, so five hits end the game.
                         C_S -= 1;
