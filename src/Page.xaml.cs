@@ -39,9 +39,9 @@ namespace SpaceShoot
 
         List<enemybullet> activenemybullet = new List<enemybullet>();
 
-        bool access = false;
+        bool gameOver = false;
 
-        explosion ell = new explosion();
+        explosion lastExplosion = new explosion();
         
         
         
@@ -182,9 +182,9 @@ namespace SpaceShoot
 
         private void CheckWinOrLose()
         {
-            // The access flag makes the end popup and the time fill in only once. Rendering keeps
+            // The gameOver flag makes the end popup and the time fill in only once. Rendering keeps
             // calling this method on every frame after the game ends.
-            if (!access)
+            if (!gameOver)
             {
                 // The loss is tested before the win, so both blocks can run on the same frame if
                 // both conditions hold.
@@ -199,7 +199,7 @@ namespace SpaceShoot
                     TimeSpan ts = etime.Subtract(stime);
 
                     lbltime.Text = "Total Time : " + ts.ToString() + "\nRefresh the page to play again";
-                    access = true;
+                    gameOver = true;
                 }
 
                 // The game is won only when all seven enemy shields are at or below zero.
@@ -220,7 +220,7 @@ namespace SpaceShoot
                     TimeSpan ts = etime.Subtract(stime);
 
                     lbltime.Text = "Total Time : " + ts.ToString() + "\nRefresh the page to play again.\n\n(Tip : Try and beat your own time)";
-                    access = true;
+                    gameOver = true;
                 }
             }
             
@@ -229,8 +229,8 @@ namespace SpaceShoot
 
         public void removeexplosion()
         {
-            if (LayoutRoot.Children.Contains(ell))
-                LayoutRoot.Children.Remove(ell);
+            if (LayoutRoot.Children.Contains(lastExplosion))
+                LayoutRoot.Children.Remove(lastExplosion);
 
 
         }
@@ -319,9 +319,9 @@ namespace SpaceShoot
                         // that already has a parent is added a second time.
                         removeexplosion();
                         
-                        LayoutRoot.Children.Add(ell);
-                        Canvas.SetTop(ell, bullett - 40);
-                        Canvas.SetLeft(ell, bulletl - 35);
+                        LayoutRoot.Children.Add(lastExplosion);
+                        Canvas.SetTop(lastExplosion, bullett - 40);
+                        Canvas.SetLeft(lastExplosion, bulletl - 35);
                         // Each enemy bullet that connects takes one point of shield. The shield
                         // starts at 5, so five hits end the game.
                         C_S -= 1;
@@ -337,7 +337,7 @@ namespace SpaceShoot
 
                         craftshield.Text = "Shield : " + C_S;
                        
-                        ell.Explode();
+                        lastExplosion.Explode();
                     }
                 }
                 
@@ -377,14 +377,14 @@ namespace SpaceShoot
                         Canvas.SetTop(bul, 450);
 
                         // A new explosion is made for every hit on an enemy, so earlier ones stay
-                        // on screen. Since ell is replaced, removeexplosion only removes the most
-                        // recent one.
-                        ell = new explosion();
+                        // on screen. Since lastExplosion is replaced, removeexplosion only removes
+                        // the most recent one.
+                        lastExplosion = new explosion();
 
-                        LayoutRoot.Children.Add(ell);
-                        Canvas.SetTop(ell, enemyt-40);
-                        Canvas.SetLeft(ell, enemyl-35);
-                        ell.Explode();
+                        LayoutRoot.Children.Add(lastExplosion);
+                        Canvas.SetTop(lastExplosion, enemyt-40);
+                        Canvas.SetLeft(lastExplosion, enemyl-35);
+                        lastExplosion.Explode();
                         
 
                     }
