@@ -351,11 +351,11 @@ namespace SpaceShoot
             double bullett = Canvas.GetTop(bul);
             double bulletleft = Canvas.GetLeft(bul);
 
-            // The array order e0 to e6 matches the cases in StopBoard, which maps e0 to E1_S
+            // The array order e0 to e6 matches the cases in DamageEnemy, which maps e0 to E1_S
             // through e6 to E7_S.
-            enemy[] objenemy = new enemy[7]{e0,e1,e2,e3,e4,e5,e6};
+            enemy[] enemies = new enemy[7]{e0,e1,e2,e3,e4,e5,e6};
 
-            foreach(enemy e in objenemy)
+            foreach(enemy e in enemies)
             {
                 double enemyt = Canvas.GetTop(e);
                 double enemyl = Canvas.GetLeft(e);
@@ -372,7 +372,7 @@ namespace SpaceShoot
                         // The hit is counted first, and then the player's bullet is parked at 450.
                         // This makes one shot cost an enemy exactly one point, not one point per
                         // frame of overlap.
-                        StopBoard(e);
+                        DamageEnemy(e);
                         fire.Stop();
                         Canvas.SetTop(bul, 450);
 
@@ -395,7 +395,7 @@ namespace SpaceShoot
 
         }
 
-        private void StopBoard(enemy e)
+        private void DamageEnemy(enemy e)
         {
             switch (e.Name)
             {
